@@ -27,12 +27,27 @@ namespace ALDARIO.DW5.Tests
 				Assert.Equal(content, textOf(DW5File.FromFile(path)));
 				Assert.Equal(content, textOf(new DW5File(content)));
 				Assert.Equal(content, StreamParser.ReadLinesFromFile(path));
+				// the files opened while loading are closed again
+				File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
 				Assert.Equal(content, StreamParser.ReadLinesFromStream(new MemoryStream(File.ReadAllBytes(path))));
 			}
 			finally
 			{
 				File.Delete(path);
 			}
+		}
+
+		[Fact]
+		public void FromStreamDisposesTheStreamOnlyWhenAsked()
+		{
+			byte[] bytes = Encoding.UTF8.GetBytes(string.Join("\r\n", content));
+			MemoryStream kept = new MemoryStream(bytes);
+			MemoryStream disposed = new MemoryStream(bytes);
+
+			Assert.Equal(content, textOf(DW5File.FromStream(kept, false)));
+			Assert.True(kept.CanRead);
+			Assert.Equal(content, textOf(DW5File.FromStream(disposed, true)));
+			Assert.False(disposed.CanRead);
 		}
 
 		[Fact]

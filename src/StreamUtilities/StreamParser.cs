@@ -18,9 +18,9 @@ namespace StreamUtilities
 
         public static IEnumerable<string> ReadLinesFromStream(Stream stream, Encoding encoding)
         {
-            // Lines are yielded lazily, so the reader and the stream stay open until enumeration
-            // ends, and disposing the reader also disposes the passed stream.
-            using (StreamReader sr = new StreamReader(stream, encoding))
+            // Lines are yielded lazily, so the reader stays open until enumeration ends; the
+            // passed stream is left open for its owner to dispose.
+            using (StreamReader sr = new StreamReader(stream, encoding, true, 1024, true))
             {
                 while (!sr.EndOfStream)
                 {
@@ -31,9 +31,15 @@ namespace StreamUtilities
 
         public static IEnumerable<string> ReadLinesFromFile(string filePath, Encoding encoding)
         {
-            // The opened file is closed only when the returned sequence is enumerated to its end
-            // or disposed.
-            return ReadLinesFromStream(File.OpenRead(filePath), encoding);
+            // The file is opened when enumeration starts and closed when the returned sequence is
+            // enumerated to its end or disposed.
+            using (FileStream fs = File.OpenRead(filePath))
+            {
+                foreach (string line in ReadLinesFromStream(fs, encoding))
+                {
+                    yield return line;
+                }
+            }
         }
     }
 }

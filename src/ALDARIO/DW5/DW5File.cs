@@ -20,8 +20,8 @@ namespace ALDARIO.DW5
 		{
 			using (FileStream s = File.OpenRead (filePath))
 			{
-				// The stream is read eagerly by ToList in the base constructor, so disposing it
-				// here after the return is fine.
+				// The stream is read eagerly by ToList in the base constructor and left open by the
+				// reader, so it is disposed here after the return.
 				return FromStream (s, false);
 			}
 		}
