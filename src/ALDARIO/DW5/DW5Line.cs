@@ -185,22 +185,22 @@ namespace ALDARIO.DW5
 			
 		protected override string getParameterAddressString()
 		{
-			return getContentPart (0);
+			return getContentPart (COLUMN_INDEX_PARMETERADDRESS);
 		}
 
 		private string getParameterValueString()
 		{
-			return getContentPart (1);
+			return getContentPart (COLUMN_INDEX_VALUE);
 		}
 
 		private string getModeString()
 		{
-			return getContentPart (2);
+			return getContentPart (COLUMN_INDEX_MODE);
 		}
 
         protected override string getSetCodeString()
         {
-            return getContentPart(3);
+            return getContentPart(COLUMN_INDEX_SETCODE);
         }
     }
 }
